@@ -44,6 +44,7 @@ public class ValueTests
         Assert.False( Utils.IsAngleWithingAngles( 370, 0, 10 ) );
         Assert.True( Utils.IsAngleWithingAngles( -10, 349.85f, 349.95f ) );
         Assert.True( Utils.IsAngleWithingAngles( 90, 90, 180 ) );
+        Assert.False( Utils.IsAngleWithingAngles( 10, 365, 375 ) );
     }
 
     [Fact]
