@@ -80,11 +80,12 @@ namespace UnityEngine
     {
         public static RaycastHit[] RaycastAll( Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction )
         {
+            Ray ray=new Ray( origin, direction );
             List<RaycastHit> hits=new List<RaycastHit>();
 
             foreach( Collider c in Colliders( layerMask, queryTriggerInteraction ) )
             {
-                if( c.Raycast( new Ray( origin, direction ), out RaycastHit hit, maxDistance ) )
+                if( c.Raycast( ray, out RaycastHit hit, maxDistance ) )
                 {
                     hits.Add( hit );
                 }
