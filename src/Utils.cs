@@ -656,8 +656,8 @@ public static class Utils
     }
 
     /// <summary>
-    /// GetComponentsInChildren already includes the parent itself, so the parent's component
-    /// appears twice in the list.
+    /// The parent's component comes first and only once, though GetComponentsInChildren includes
+    /// the parent itself too.
     /// </summary>
     public static List<T>
         GetComponentsOfTypeInParentAndChildren<T>( Transform parent ) where T : UnityEngine.Object
@@ -673,7 +673,7 @@ public static class Utils
 
         T[] childs = parent.GetComponentsInChildren<T>( true );
 
-        list.AddRange( childs );
+        list.AddRange( childs.Where( c => c!=me ) );
 
         return list;
     }

@@ -123,8 +123,9 @@ public class SceneTests : SceneTest
         GameObject mark=Child( "mark", hidden );
 
         List<Rigidbody> list=Utils.GetComponentsOfTypeInParentAndChildren<Rigidbody>( parent.transform );
-        Assert.Equal( 3, list.Count );
-        Assert.Equal( 2, list.Count( rb => rb==rbParent ) );
+        Assert.Equal( 2, list.Count );
+        Assert.Same( rbParent, list[0] );
+        Assert.Equal( 1, list.Count( rb => rb==rbParent ) );
 
         Assert.Same( mark.transform, Utils.FindTransform( parent.transform, "mark" ) );
         Assert.Null( Utils.FindTransform( parent.transform, "nothing" ) );
