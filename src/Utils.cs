@@ -70,8 +70,8 @@ public static class Utils
     }
 
     /// <summary>
-    /// Wraps fAngle into roughly 0..360 by steps of 359.9, not 360, then tests the closed range.
-    /// Example: 370 becomes 10.1. fMin and fMax are used as given and are not wrapped.
+    /// Wraps fAngle into 0..360 by steps of 360, then tests the closed range.
+    /// Example: 370 becomes 10. fMin and fMax are used as given and are not wrapped.
     /// </summary>
     public static Boolean IsAngleWithingAngles(float fAngle, float fMin, float fMax)
     {
@@ -79,14 +79,14 @@ public static class Utils
         {
             while (fAngle > 360)
             {
-                fAngle -= 359.9f;
+                fAngle -= 360f;
             }
         }
         else if (fAngle < 0)
         {
             while (fAngle < 0)
             {
-                fAngle += 359.9f;
+                fAngle += 360f;
             }
         }
 

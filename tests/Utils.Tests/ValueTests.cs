@@ -38,11 +38,11 @@ public class ValueTests
     }
 
     [Fact]
-    public void AngleIsWrappedBySteps359Point9BeforeTheClosedRange()
+    public void AngleIsWrappedBy360BeforeTheClosedRange()
     {
-        Assert.True( Utils.IsAngleWithingAngles( 370, 10.05f, 10.15f ) );
-        Assert.False( Utils.IsAngleWithingAngles( 370, 0, 10 ) );
-        Assert.True( Utils.IsAngleWithingAngles( -10, 349.85f, 349.95f ) );
+        Assert.True( Utils.IsAngleWithingAngles( 370, 0, 10 ) );
+        Assert.False( Utils.IsAngleWithingAngles( 370, 10.05f, 20 ) );
+        Assert.True( Utils.IsAngleWithingAngles( -10, 350, 350 ) );
         Assert.True( Utils.IsAngleWithingAngles( 90, 90, 180 ) );
         Assert.False( Utils.IsAngleWithingAngles( 10, 365, 375 ) );
     }
