@@ -258,9 +258,9 @@ public static class Utils
         v=Quaternion.AngleAxis( UnityEngine.Random.Range(-fAngle,fAngle), Vector3.Cross( vFirstAxis, v ) )*v;
     }
 
-    private static Vector3 ms_vOff = new Vector3( 0f, 0.1f, 0f );
-    private static float ms_fRad = 0.3f;
-    private static Vector3 ms_vOff2 = new Vector3( 0f, 0.35f, 0f );
+    private static Vector3 ms_vWayCheckOffset = new Vector3( 0f, 0.1f, 0f );
+    private static float ms_fDestinationCheckRadius = 0.3f;
+    private static Vector3 ms_vDestinationCheckOffset = new Vector3( 0f, 0.35f, 0f );
 
     public static Vector3
         RandomVector( float fSpread )
@@ -343,9 +343,9 @@ public static class Utils
         int m = (int)(Mathf.Floor( f ) / 60);
         f -= (m * 60);
         int s = (int)(f);
-        int fRest = (int)((f - s) * 1000);
+        int ms = (int)((f - s) * 1000);
 
-        return m + ":" + (s < 10 ? "0" : "") + s + ":" + (fRest < 10 ? "0" : "") + fRest;
+        return m + ":" + (s < 10 ? "0" : "") + s + ":" + (ms < 10 ? "0" : "") + ms;
     }
 
     /// <summary>
@@ -559,9 +559,9 @@ public static class Utils
     {
         Collider c = null;
 
-        Collider[] suits = go.GetComponentsInChildren<Collider>();
+        Collider[] colliders = go.GetComponentsInChildren<Collider>();
 
-        foreach( Collider s in suits )
+        foreach( Collider s in colliders )
         {
             if( !s.isTrigger )
             {
@@ -644,14 +644,14 @@ public static class Utils
     public static void
         DestroyComponentsInChildrenOf<T>( Transform parent ) where T : UnityEngine.Object
     {
-        T[] cha = parent.GetComponentsInChildren<T>( true );
+        T[] components = parent.GetComponentsInChildren<T>( true );
 
         // Destroy is deferred to the end of the frame. Includes inactive children and the parent's
         // own components.
-        for ( int a = cha.Length - 1; a >= 0; a-- )
+        for ( int a = components.Length - 1; a >= 0; a-- )
         {
 
-            GameObject.Destroy( cha[a] );
+            GameObject.Destroy( components[a] );
         }
     }
 
@@ -1112,9 +1112,9 @@ public static class Utils
             {
                 GameObject[] roots = s.GetRootGameObjects();
 
-                foreach ( GameObject come in roots )
+                foreach ( GameObject root in roots )
                 {
-                    list.AddRange( come.GetComponentsInChildren<T>( true ) );
+                    list.AddRange( root.GetComponentsInChildren<T>( true ) );
                 }
             }
         }
@@ -1139,11 +1139,11 @@ public static class Utils
             {
                 GameObject[] roots = s.GetRootGameObjects();
 
-                foreach ( GameObject come in roots )
+                foreach ( GameObject root in roots )
                 {
-                    Component[] child = come.GetComponentsInChildren( typeof( Transform ), true );
+                    Component[] transforms = root.GetComponentsInChildren( typeof( Transform ), true );
 
-                    foreach ( Component comp in child )
+                    foreach ( Component comp in transforms )
                     {
                         list.Add( comp.gameObject );
                     }
@@ -1251,7 +1251,7 @@ public static class Utils
     /// </summary>
     public static bool CheckWayForObstacles( Vector3 vStart, Vector3 vDest, int iMaxProperColCount )
     {
-        RaycastHit[] col = Physics.RaycastAll( vStart + ms_vOff, (vDest - vStart).normalized, (vDest - vStart).magnitude, ms_iLayerMask_MovementBlocking, QueryTriggerInteraction.Collide );
+        RaycastHit[] col = Physics.RaycastAll( vStart + ms_vWayCheckOffset, (vDest - vStart).normalized, (vDest - vStart).magnitude, ms_iLayerMask_MovementBlocking, QueryTriggerInteraction.Collide );
 
         Debug.DrawLine( vStart, vDest, col.Length <= iMaxProperColCount ? Color.cyan : Color.magenta, 3 );
 
@@ -1262,9 +1262,9 @@ public static class Utils
     {
         // The destination is free only when no animal collider overlaps a 0.3-radius sphere 0.35
         // above it.
-        Collider[] anim = Physics.OverlapSphere( vDest + ms_vOff2, ms_fRad, ms_iLayerMask_Animals, QueryTriggerInteraction.Ignore );
+        Collider[] animals = Physics.OverlapSphere( vDest + ms_vDestinationCheckOffset, ms_fDestinationCheckRadius, ms_iLayerMask_Animals, QueryTriggerInteraction.Ignore );
 
-        return (anim.Length == 0);
+        return (animals.Length == 0);
     }
 
     public static void DebugRed(string message)
