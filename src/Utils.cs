@@ -543,8 +543,8 @@ public static class Utils
         float fLeft = (Screen.width / 2) + r.x + rt.anchoredPosition.x;
         float fTop = (Screen.height / 2) + r.y + rt.anchoredPosition.y;
 
-        float x=(vCursor.x - fLeft) / (float)r.width;
-        float y=(vCursor.y - fTop) / (float)r.height;
+        float x=(vCursor.x - fLeft) / r.width;
+        float y=(vCursor.y - fTop) / r.height;
 
         return new Vector3( x, y, 0.01f );
     }
