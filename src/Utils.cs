@@ -304,18 +304,16 @@ public static class Utils
 
     public static string TimeToStringHM( float fT )
     {
-        float f = fT;
-        int h = (int)(Mathf.Floor( f ) / 3600);
-        int m = (int)(Mathf.Floor( f - (h * 3600) ) / 60);
+        int h = (int)(Mathf.Floor( fT ) / 3600);
+        int m = (int)(Mathf.Floor( fT - (h * 3600) ) / 60);
 
         return h + "h " + (m < 10 ? "0" : "") + m + "m";
     }
 
     public static string TimeToStringHM2( float fT )
     {
-        float f = fT;
-        int h = (int)(Mathf.Floor( f ) / 3600);
-        int m = (int)(Mathf.Floor( f - (h * 3600) ) / 60);
+        int h = (int)(Mathf.Floor( fT ) / 3600);
+        int m = (int)(Mathf.Floor( fT - (h * 3600) ) / 60);
 
         return h + ":" + (m < 10 ? "0" : "") + m;
     }
@@ -365,10 +363,9 @@ public static class Utils
 
     public static string TimeToStringDH( float fT )
     {
-        float f = fT;
-        int d = (int)(Mathf.Floor( f ) / 3600 / 24);
+        int d = (int)(Mathf.Floor( fT ) / 3600 / 24);
 
-        int h = (int)(Mathf.Floor( f - (d * 3600*24) ) / 3600);
+        int h = (int)(Mathf.Floor( fT - (d * 3600*24) ) / 3600);
 
         return d + " d   " + h + " h   ";
     }
@@ -750,9 +747,7 @@ public static class Utils
             s+= ss + between;
         }
 
-        int between_len = between.Length;
-
-        s=s.Remove( s.Length-between_len );
+        s=s.Remove( s.Length-between.Length );
 
         return s;
     }
