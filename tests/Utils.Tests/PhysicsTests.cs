@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4, 24 and 25 of JOBS.md: raycast hits, obstacles and points on a surface.
+// Raycast hits, obstacles and points on a surface.
 public class PhysicsTests : SceneTest
 {
     static RaycastHit[] CastAlongX()

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10, 17, 18, 20, 23, 26, 27 and 28 of JOBS.md: objects, their hierarchy and the scene.
+// Objects, their hierarchy and the scene.
 public class SceneTests : SceneTest
 {
     static GameObject Child( string name, GameObject parent )

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-3, 5-9, 11-16, 19, 21 and 22 of JOBS.md: values, text, time, layers and gradients.
+// Values, text, time, layers and gradients.
 public class ValueTests
 {
     public ValueTests()
